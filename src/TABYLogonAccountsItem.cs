@@ -1,0 +1,26 @@
+using System;
+
+namespace APMRMgrx64
+{
+  public class TABYLogonAccountsItem : tag_TABYLogonAccountsItem, IDisposable
+  {
+    private unsafe void Cleanup()
+    {
+      if (pAPMLogonAccounts != null)
+        Module1.delete(pAPMLogonAccounts, 4088ul);
+      pAPMLogonAccounts = null;
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
+      if (disposing)
+        Cleanup();
+    }
+
+    public void Dispose()
+    {
+      Dispose(true);
+      GC.SuppressFinalize(this);
+    }
+  }
+}

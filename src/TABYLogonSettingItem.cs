@@ -1,0 +1,26 @@
+using System;
+
+namespace APMRMgrx64
+{
+  public class TABYLogonSettingItem : tag_TABYLogonSettingItem, IDisposable
+  {
+    private unsafe void Cleanup()
+    {
+      if (pAPMTVProp != null)
+        Module1.delete(pAPMTVProp, 268ul);
+      pAPMTVProp = null;
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
+      if (disposing)
+        Cleanup();
+    }
+
+    public void Dispose()
+    {
+      Dispose(true);
+      GC.SuppressFinalize(this);
+    }
+  }
+}

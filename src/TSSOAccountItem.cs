@@ -1,0 +1,29 @@
+using System;
+
+namespace APMRMgrx64
+{
+  public class TSSOAccountItem : tag_TSSOAccountItem, IDisposable
+  {
+    private unsafe void Cleanup()
+    {
+      if (pAPMLogonSSO != null)
+        Module1.delete(pAPMLogonSSO, 2520ul);
+      pAPMLogonSSO = null;
+      if (pAPMCardSSO != null)
+        Module1.delete(pAPMCardSSO, 1876ul);
+      pAPMCardSSO = null;
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
+      if (disposing)
+        Cleanup();
+    }
+
+    public void Dispose()
+    {
+      Dispose(true);
+      GC.SuppressFinalize(this);
+    }
+  }
+}

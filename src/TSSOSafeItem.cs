@@ -1,0 +1,26 @@
+using System;
+
+namespace APMRMgrx64
+{
+  public class TSSOSafeItem : tag_TSSOSafeItem, IDisposable
+  {
+    private unsafe void Cleanup()
+    {
+      if (pAPMLogonSAFE != null)
+        Module1.delete(pAPMLogonSAFE, 4624ul);
+      pAPMLogonSAFE = null;
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
+      if (disposing)
+        Cleanup();
+    }
+
+    public void Dispose()
+    {
+      Dispose(true);
+      GC.SuppressFinalize(this);
+    }
+  }
+}

@@ -1,0 +1,35 @@
+using System;
+
+namespace APMRMgrx64
+{
+  public class TUACJob : tag_TUACJob, IDisposable
+  {
+    private unsafe void Cleanup()
+    {
+      if (pName != null)
+        Module1.jpa(pName);
+      pName = null;
+      if (pLinkFile != null)
+        Module1.jpa(pLinkFile);
+      pLinkFile = null;
+      if (pszPara1 != null)
+        Module1.jpa(pszPara1);
+      pszPara1 = null;
+      if (pszPara2 != null)
+        Module1.jpa(pszPara2);
+      pszPara2 = null;
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
+      if (disposing)
+        Cleanup();
+    }
+
+    public void Dispose()
+    {
+      Dispose(true);
+      GC.SuppressFinalize(this);
+    }
+  }
+}
