@@ -11,6 +11,7 @@ namespace APMMgr
     using System.Windows.Forms;
 
     using CG.Animation;
+    using APMRMgrx64;
 
     public partial class TfrmManager : Form
     {
