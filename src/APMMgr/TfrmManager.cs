@@ -337,6 +337,7 @@ namespace APMMgr
                 return;
             }
             m_bFree = true;
+            components.Dispose();
             foreach (TreeNode pNode in tvJobs.Nodes)
             {
                 Module1.LSFreeJob(pNode);
