@@ -877,9 +877,11 @@ namespace APMMgr
                     if (pStr != IntPtr.Zero)
                     {
                         Module1.strcpy(pUACJob.pName, (sbyte*)(void*)pStr);
+                        pUACJob.pMainItem.Text = e.Label;
                     }
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(pStr);
                     pStr = IntPtr.Zero;
+                    OnSaveJobs();
                 }
             }
 

@@ -126,7 +126,8 @@ namespace APMRMgrx64.Tests
           pTexts.Add(pDialog.Text + "|" + (pText != null ? pText.GetValue(pDialog) : ""));
           if (pOnDialog != null)
             pOnDialog(pDialog);
-          pDialog.Close();
+          if (pDialog.Visible)
+            pDialog.Close();
         }
       };
       pTimer.Start();
