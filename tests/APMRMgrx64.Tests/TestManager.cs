@@ -124,10 +124,16 @@ namespace APMRMgrx64.Tests
         {
           FieldInfo pText = pDialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
           pTexts.Add(pDialog.Text + "|" + (pText != null ? pText.GetValue(pDialog) : ""));
-          if (pOnDialog != null)
-            pOnDialog(pDialog);
-          if (pDialog.Visible)
-            pDialog.Close();
+          try
+          {
+            if (pOnDialog != null)
+              pOnDialog(pDialog);
+          }
+          finally
+          {
+            if (pDialog.Visible)
+              pDialog.Close();
+          }
         }
       };
       pTimer.Start();
