@@ -100,9 +100,6 @@ namespace APMRMgrx64
         if (pElement.GetAttribute("pszPara2").Length > 0)
           pUACJob.pszPara2 = Module1.LSNewString(pElement.GetAttribute("pszPara2"), 0);
         Module1.LSAddJob(pAPMManager, pUACJob, pParentJob);
-        int iImageIndex;
-        if (int.TryParse(pElement.GetAttribute(m_XmlNodeIndexAtt), out iImageIndex))
-          pUACJob.pNode.ImageIndex = pUACJob.pNode.SelectedImageIndex = iImageIndex;
         DoReadJobs(pElement, pAPMManager, pUACJob);
       }
     }

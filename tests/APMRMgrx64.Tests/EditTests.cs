@@ -1,3 +1,5 @@
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -68,6 +70,21 @@ namespace APMRMgrx64.Tests
         Assert.Equal("Backup", Module1.LSString(pUACJob.pName));
         Assert.Equal("Backup", pUACJob.pMainItem.Text);
         Assert.Contains("\"Backup\"", File.ReadAllText(TestManager.JobsFile));
+      }
+    }
+
+    [Fact]
+    public void DraggingAJobOutDropsItsFile()
+    {
+      TestManager.WriteJobsFile();
+      using (TestManager pManager = new TestManager())
+      {
+        TreeView tvJobs = pManager.Get<TreeView>("tvJobs");
+        Rectangle pFrom = tvJobs.RectangleToScreen(pManager.Node("Job C").Bounds), pTo = tvJobs.RectangleToScreen(pManager.Node("Tools").Bounds);
+        Process.Start("xdotool", string.Format("mousemove {0} {1} click 1 sleep 0.8 mousedown 1 sleep 0.2 mousemove {0} {2} sleep 0.2 mousemove {0} {3} sleep 0.2 mousemove {0} {4} sleep 0.3 mouseup 1",
+          pFrom.X + 5, pFrom.Y + pFrom.Height / 2, pFrom.Y, pTo.Y + pTo.Height, pTo.Y + pTo.Height / 2));
+        Assert.True(TestManager.Pump(() => pManager.Node("Tools").Nodes.Count == 3));
+        Assert.Equal(Path.Combine(TestManager.Home, "c.sh"), Module1.LSString(((TUACJob)pManager.Node("Tools").LastNode.Tag).pLinkFile));
       }
     }
 
