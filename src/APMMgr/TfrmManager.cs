@@ -198,14 +198,14 @@ namespace APMMgr
             }
         }
 
-        private void DoDragFiles(MouseEventArgs e)
+        unsafe private void DoDragFiles(MouseEventArgs e)
         {
             TUACJob pUACJob = tvJobs.SelectedNode != null ? (TUACJob)tvJobs.SelectedNode.Tag : null;
             if (m_bMouseDown && e.Button == MouseButtons.Left && pUACJob != null && !pUACJob.bDir
                 && (Math.Abs(e.X - m_xDown) > SystemInformation.DragSize.Width || Math.Abs(e.Y - m_yDown) > SystemInformation.DragSize.Height))
             {
                 m_bMouseDown = false;
-                DoDragDrop(new DataObject(DataFormats.FileDrop, new string[] { pUACJob.pNode.ToolTipText }), DragDropEffects.Copy);
+                DoDragDrop(new DataObject(DataFormats.FileDrop, new string[] { Module1.LSString(pUACJob.pLinkFile) }), DragDropEffects.Copy);
             }
         }
 
@@ -326,7 +326,6 @@ namespace APMMgr
 
         public void OnClosedApp()
         {
-            m_bUpdateThreadRun = false;
             notifyIcon.Visible = false;
         }
 
