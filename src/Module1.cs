@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace APMRMgrx64
@@ -44,12 +43,12 @@ namespace APMRMgrx64
       Marshal.FreeHGlobal((IntPtr)p);
     }
 
-    public static unsafe void jpa(sbyte* pStr)
+    public static unsafe void LSFreeString(sbyte* pStr)
     {
       Marshal.FreeHGlobal((IntPtr)pStr);
     }
 
-    public static unsafe void jnl(TLSOwner* pLSOwner)
+    public static unsafe void LSReleaseOwner(TLSOwner* pLSOwner)
     {
       if (pLSOwner != null && --pLSOwner->iRefCount <= 0)
       {
@@ -75,7 +74,7 @@ namespace APMRMgrx64
         iLength++;
       sbyte* pStr = (sbyte*)Marshal.AllocHGlobal(Math.Max(iLength + 1, iMinSize));
       strcpy(pStr, pAnsi);
-      jpa(pAnsi);
+      LSFreeString(pAnsi);
       return pStr;
     }
 
@@ -106,7 +105,7 @@ namespace APMRMgrx64
       string strFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "APMRMgrx64", "UACJobs.xml");
       sbyte* pFile = LSNewString(strFile, 0);
       strcpy(pAPMManager->szJobsFile, pFile);
-      jpa(pFile);
+      LSFreeString(pFile);
       return pAPMManager;
     }
 
@@ -123,7 +122,7 @@ namespace APMRMgrx64
     public static unsafe void LSFreeStringList(TLSStringList* pList)
     {
       for (int i = 0; i < pList->iCount; i++)
-        jpa(pList->ppStrings[i]);
+        LSFreeString(pList->ppStrings[i]);
       delete(pList->ppStrings, 0);
       delete(pList, (ulong)sizeof(TLSStringList));
     }
@@ -132,12 +131,7 @@ namespace APMRMgrx64
 
     #region Messages and texts
 
-    public static void jox(int iMilliseconds)
-    {
-      Thread.Sleep(iMilliseconds);
-    }
-
-    public static void kas(int hWnd, int wMsgFilterMin, int wMsgFilterMax)
+    public static void LSProcessMessages(int hWnd, int wMsgFilterMin, int wMsgFilterMax)
     {
       Application.DoEvents();
     }
@@ -165,7 +159,7 @@ namespace APMRMgrx64
       MessageBox.Show(strText, LSString(XLS_GLOBAL_MANAGER(null, true)), MessageBoxButtons.OK, MessageBoxIcon.Error);
     }
 
-    public static unsafe bool kbz(TLSOwner* pLSOwner, sbyte* pLink, bool bHelp)
+    public static unsafe bool LSOpenLink(TLSOwner* pLSOwner, sbyte* pLink, bool bHelp)
     {
       string strLink = LSString(pLink);
       try
@@ -180,7 +174,7 @@ namespace APMRMgrx64
       }
     }
 
-    public static unsafe bool kbw(TLSOwner* pLSOwner, int iFlags, sbyte* pTitle, bool bExtended)
+    public static unsafe bool LSShowAbout(TLSOwner* pLSOwner, int iFlags, sbyte* pTitle, bool bExtended)
     {
       Assembly pAssembly = Assembly.GetExecutingAssembly();
       string strCopyright = ((AssemblyCopyrightAttribute)Attribute.GetCustomAttribute(pAssembly, typeof(AssemblyCopyrightAttribute))).Copyright;
@@ -206,14 +200,14 @@ namespace APMRMgrx64
       }
     }
 
-    public static unsafe bool jkf(TAPMManager* pAPMManager, TUACJob pUACJob)
+    public static unsafe bool LSStartJob(TAPMManager* pAPMManager, TUACJob pUACJob)
     {
       if (pUACJob == null || pUACJob.bDir || pUACJob.pLinkFile == null)
         return false;
       return LSStart(pAPMManager, LSString(pUACJob.pLinkFile), LSString(pUACJob.pszPara1));
     }
 
-    public static unsafe bool jkf(TAPMManager* pAPMManager, sbyte* pCommandLine)
+    public static unsafe bool LSStartJob(TAPMManager* pAPMManager, sbyte* pCommandLine)
     {
       string strCommandLine = LSString(pCommandLine).Trim();
       int iEnd = strCommandLine.StartsWith("\"") ? strCommandLine.IndexOf('"', 1) + 1 : strCommandLine.IndexOf(' ');
@@ -224,7 +218,7 @@ namespace APMRMgrx64
       return LSStart(pAPMManager, strCommandLine.Substring(0, iEnd).Trim('"'), strCommandLine.Substring(iEnd).Trim());
     }
 
-    public static unsafe bool jkc(TAPMManager* pAPMManager, TreeView pTreeView)
+    public static unsafe bool LSSaveJobs(TAPMManager* pAPMManager, TreeView pTreeView)
     {
       foreach (TreeNode pNode in pTreeView.Nodes)
       {

@@ -26,7 +26,7 @@ namespace APMRMgrx64
     public uint dwErrors;
   }
 
-  // The owner of the program: shared by the manager and each TUACXML, freed by the last jnl.
+  // The owner of the program: shared by the manager and each TUACXML, freed by the last LSReleaseOwner.
   public unsafe struct TLSOwner
   {
     public int iRefCount;

@@ -7,7 +7,7 @@ namespace APMRMgrx64
     private unsafe void Cleanup()
     {
       if (pExtension != null)
-        Module1.jpa(pExtension);
+        Module1.LSFreeString(pExtension);
       pExtension = null;
     }
 

@@ -111,7 +111,7 @@ namespace APMRMgrx64
       m_XmlNodeTagAtt = null;
       m_XmlNodeIndexAtt = null;
       if (m_pLSOwner != null)
-        Module1.jnl(m_pLSOwner);
+        Module1.LSReleaseOwner(m_pLSOwner);
       m_pLSOwner = null;
     }
 

@@ -739,7 +739,7 @@ namespace APMMgr
                         pUACJob.pNode.ImageIndex = imageListJobs.Images.Count - 1;
                         pUACJob.pNode.SelectedImageIndex = pUACJob.pNode.ImageIndex;
                     }
-                    Module1.kas(0, 0, 0);
+                    Module1.LSProcessMessages(0, 0, 0);
                     Application.DoEvents();
 
                     if (m_bUpdateThreadRun)
@@ -781,8 +781,8 @@ namespace APMMgr
             bool result = false;
 
             result = true;
-            result = Module1.kbz(m_pLSOwner, Module1.XLS_TXT_FACEBOOKLINK(m_pLSOwner), false);
-            Module1.jox(100);
+            result = Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_FACEBOOKLINK(m_pLSOwner), false);
+            System.Threading.Thread.Sleep(100);
 
             return result;
         }
@@ -792,8 +792,8 @@ namespace APMMgr
             bool result = false;
 
             result = true;
-            result = Module1.kbz(m_pLSOwner, Module1.XLS_TXT_TWITTERLINK(m_pLSOwner), false);
-            Module1.jox(100);
+            result = Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_TWITTERLINK(m_pLSOwner), false);
+            System.Threading.Thread.Sleep(100);
 
             return result;
         }
@@ -803,7 +803,7 @@ namespace APMMgr
             bool result = false;
 
             result = true;
-            result = Module1.kbw(m_pLSOwner, 0, Module1.XLS_GLOBAL_MANAGER(m_pLSOwner, true), false);
+            result = Module1.LSShowAbout(m_pLSOwner, 0, Module1.XLS_GLOBAL_MANAGER(m_pLSOwner, true), false);
 
             return result;
         }
@@ -813,7 +813,7 @@ namespace APMMgr
             bool result = false;
 
             result = true;
-            result = Module1.kbz(m_pLSOwner, Module1.XLS_PROGRAM_INFO_URL(m_pLSOwner, 0), true);
+            result = Module1.LSOpenLink(m_pLSOwner, Module1.XLS_PROGRAM_INFO_URL(m_pLSOwner, 0), true);
 
             return result;
         }
@@ -855,7 +855,7 @@ namespace APMMgr
 
             result = true;
 
-            result = Module1.jkc(m_pAPMManager, tvJobs);
+            result = Module1.LSSaveJobs(m_pAPMManager, tvJobs);
 
             return result;
         }
@@ -968,7 +968,7 @@ namespace APMMgr
             {
                 toolStripStart.Enabled = false;
                 pUACJob = (TUACJob)tvJobs.SelectedNode.Tag;
-                Module1.jkf(m_pAPMManager, pUACJob);
+                Module1.LSStartJob(m_pAPMManager, pUACJob);
                 OnTVJobsSelect();
             }
         }
@@ -996,7 +996,7 @@ namespace APMMgr
         {
             IntPtr pExeName;
             pExeName = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(textExecute.Text);
-            Module1.jkf(m_pAPMManager, (sbyte*)(void*)pExeName);
+            Module1.LSStartJob(m_pAPMManager, (sbyte*)(void*)pExeName);
             if (pExeName != IntPtr.Zero)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(pExeName);
@@ -1043,7 +1043,7 @@ namespace APMMgr
             while (m_bUpdateThreadRun && !m_bNotifyCloseThread)
             {
                 backgroundWorker.ReportProgress(0);
-                Module1.jox(1000);
+                System.Threading.Thread.Sleep(1000);
             }
         }
         private void backgroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -1148,7 +1148,7 @@ namespace APMMgr
         }
         unsafe private void tbbtnSupport_Click(object sender, EventArgs e)
         {
-            Module1.kbz(m_pLSOwner, Module1.XLS_MAIL_Support(m_pLSOwner, 0), false);
+            Module1.LSOpenLink(m_pLSOwner, Module1.XLS_MAIL_Support(m_pLSOwner, 0), false);
         }
         private void toolStripButtonClose2_Click(object sender, EventArgs e)
         {
@@ -1180,8 +1180,8 @@ namespace APMMgr
         }
         unsafe private void btnNews_Click(object sender, EventArgs e)
         {
-            Module1.kbz(m_pLSOwner, Module1.XLS_TXT_NEWSLETTERLINK(m_pLSOwner), false);
-            Module1.jox(100);
+            Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_NEWSLETTERLINK(m_pLSOwner), false);
+            System.Threading.Thread.Sleep(100);
         }
         private void toolStrip_MouseDown(object sender, MouseEventArgs e)
         {
@@ -1250,7 +1250,7 @@ namespace APMMgr
                 
                 try
                 {
-                    ktu();
+                    DoFreeNativeData();
                 }
                 finally
                 {

@@ -79,7 +79,7 @@ namespace APMMgr
             TreeNode[] pNodes = tvJobs.Nodes.Find(strName, true);
             if (pNodes.Length > 0)
             {
-                Module1.jkf(m_pAPMManager, (TUACJob)pNodes[0].Tag);
+                Module1.LSStartJob(m_pAPMManager, (TUACJob)pNodes[0].Tag);
             }
         }
 
@@ -329,7 +329,7 @@ namespace APMMgr
             notifyIcon.Visible = false;
         }
 
-        unsafe public void ktu()
+        unsafe public void DoFreeNativeData()
         {
             if (m_bFree)
             {
@@ -343,7 +343,7 @@ namespace APMMgr
             }
             Module1.delete(m_pAPMManager, (ulong)sizeof(TAPMManager));
             m_pAPMManager = null;
-            Module1.jnl(m_pLSOwner);
+            Module1.LSReleaseOwner(m_pLSOwner);
             m_pLSOwner = null;
         }
 
@@ -375,17 +375,17 @@ namespace APMMgr
 
         unsafe public bool OnHomepage()
         {
-            return Module1.kbz(m_pLSOwner, Module1.XLS_TXT_HOMEPAGELINK(m_pLSOwner), false);
+            return Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_HOMEPAGELINK(m_pLSOwner), false);
         }
 
         unsafe private void tbbtnDSGVO_Click(object sender, EventArgs e)
         {
-            Module1.kbz(m_pLSOwner, Module1.XLS_TXT_DSGVOLINK(m_pLSOwner), false);
+            Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_DSGVOLINK(m_pLSOwner), false);
         }
 
         unsafe private void tbbtnChkUpdate_Click(object sender, EventArgs e)
         {
-            Module1.kbz(m_pLSOwner, Module1.XLS_TXT_UPDATELINK(m_pLSOwner), false);
+            Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_UPDATELINK(m_pLSOwner), false);
         }
 
         unsafe public bool OnReg()

@@ -25,7 +25,7 @@ namespace APMRMgrx64.Tests
         Assert.Equal("", TestManager.Output("c"));
         ((TUACJob)pManager.Node("Job B").Tag).pMainItem.PerformClick();
         Assert.Equal("", TestManager.Output("b"));
-        Assert.False(Module1.jkf(pManager.Form.m_pAPMManager, (TUACJob)pManager.Select("Tools").Tag));
+        Assert.False(Module1.LSStartJob(pManager.Form.m_pAPMManager, (TUACJob)pManager.Select("Tools").Tag));
         Assert.Equal(0u, pManager.Errors);
       }
     }
@@ -52,7 +52,7 @@ namespace APMRMgrx64.Tests
       {
         TUACJob pUACJob = Module1.LSNewJob("Gone", Path.Combine(TestManager.Home, "gone.sh"), false, Module1.JOBTYPE_OWN);
         bool bStarted = true;
-        var pDialogs = TestManager.Dialogs(() => bStarted = Module1.jkf(pManager.Form.m_pAPMManager, pUACJob));
+        var pDialogs = TestManager.Dialogs(() => bStarted = Module1.LSStartJob(pManager.Form.m_pAPMManager, pUACJob));
         Assert.False(bStarted);
         Assert.Contains("gone.sh", Assert.Single(pDialogs));
         Assert.Equal(1u, pManager.Errors);
