@@ -21,7 +21,7 @@ namespace APMRMgrx64
       if (m_pMenuItem != null)
       {
         TUACJob job = (TUACJob)m_pMenuItem.Tag;
-        Module1.LSStartJob(m_pAPMManager, job);
+        NativeLayer.LSStartJob(m_pAPMManager, job);
       }
     }
   }

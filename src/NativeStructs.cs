@@ -37,7 +37,7 @@ namespace APMRMgrx64
   public unsafe struct TAPMManager
   {
     public TLSOwner* pLSOwner;
-    public fixed sbyte szJobsFile[Module1.MAX_PATH];
+    public fixed sbyte szJobsFile[NativeLayer.MAX_PATH];
   }
 
   // A native list of ANSI strings.

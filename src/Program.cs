@@ -8,8 +8,8 @@ namespace APMRMgrx64
   {
     public static unsafe TfrmManager DoCreateManager()
     {
-      TLSOwner* pLSOwner = Module1.LSCreateOwner();
-      TAPMManager* pAPMManager = Module1.LSCreateManager(pLSOwner);
+      TLSOwner* pLSOwner = NativeLayer.LSCreateOwner();
+      TAPMManager* pAPMManager = NativeLayer.LSCreateManager(pLSOwner);
       return new TfrmManager(pLSOwner, pAPMManager);
     }
 

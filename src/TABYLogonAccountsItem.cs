@@ -7,7 +7,7 @@ namespace APMRMgrx64
     private unsafe void Cleanup()
     {
       if (pAPMLogonAccounts != null)
-        Module1.delete(pAPMLogonAccounts, 4088ul);
+        NativeLayer.delete(pAPMLogonAccounts, 4088ul);
       pAPMLogonAccounts = null;
     }
 

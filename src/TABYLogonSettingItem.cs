@@ -7,7 +7,7 @@ namespace APMRMgrx64
     private unsafe void Cleanup()
     {
       if (pAPMTVProp != null)
-        Module1.delete(pAPMTVProp, 268ul);
+        NativeLayer.delete(pAPMTVProp, 268ul);
       pAPMTVProp = null;
     }
 

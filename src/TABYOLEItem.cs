@@ -7,7 +7,7 @@ namespace APMRMgrx64
     private unsafe void Cleanup()
     {
       if (pAPMOleSettingsTV != null)
-        Module1.delete(pAPMOleSettingsTV, 268ul);
+        NativeLayer.delete(pAPMOleSettingsTV, 268ul);
       pAPMOleSettingsTV = null;
     }
 

@@ -7,7 +7,7 @@ namespace APMRMgrx64
     private unsafe void Cleanup()
     {
       if (pAPMWipeInternetSettings != null)
-        Module1.delete(pAPMWipeInternetSettings, 268ul);
+        NativeLayer.delete(pAPMWipeInternetSettings, 268ul);
       pAPMWipeInternetSettings = null;
     }
 

@@ -7,7 +7,7 @@ namespace APMRMgrx64
     private unsafe void Cleanup()
     {
       if (pExtension != null)
-        Module1.LSFreeString(pExtension);
+        NativeLayer.LSFreeString(pExtension);
       pExtension = null;
     }
 

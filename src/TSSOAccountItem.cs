@@ -7,10 +7,10 @@ namespace APMRMgrx64
     private unsafe void Cleanup()
     {
       if (pAPMLogonSSO != null)
-        Module1.delete(pAPMLogonSSO, 2520ul);
+        NativeLayer.delete(pAPMLogonSSO, 2520ul);
       pAPMLogonSSO = null;
       if (pAPMCardSSO != null)
-        Module1.delete(pAPMCardSSO, 1876ul);
+        NativeLayer.delete(pAPMCardSSO, 1876ul);
       pAPMCardSSO = null;
     }
 

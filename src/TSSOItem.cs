@@ -7,7 +7,7 @@ namespace APMRMgrx64
     private unsafe void Cleanup()
     {
       if (pLSSingleSignOnINI != null && bAlloced)
-        Module1.delete(pLSSingleSignOnINI, 4548ul);
+        NativeLayer.delete(pLSSingleSignOnINI, 4548ul);
       pLSSingleSignOnINI = null;
     }
 

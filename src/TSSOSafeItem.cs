@@ -7,7 +7,7 @@ namespace APMRMgrx64
     private unsafe void Cleanup()
     {
       if (pAPMLogonSAFE != null)
-        Module1.delete(pAPMLogonSAFE, 4624ul);
+        NativeLayer.delete(pAPMLogonSAFE, 4624ul);
       pAPMLogonSAFE = null;
     }
 

@@ -7,16 +7,16 @@ namespace APMRMgrx64
     private unsafe void Cleanup()
     {
       if (pName != null)
-        Module1.LSFreeString(pName);
+        NativeLayer.LSFreeString(pName);
       pName = null;
       if (pLinkFile != null)
-        Module1.LSFreeString(pLinkFile);
+        NativeLayer.LSFreeString(pLinkFile);
       pLinkFile = null;
       if (pszPara1 != null)
-        Module1.LSFreeString(pszPara1);
+        NativeLayer.LSFreeString(pszPara1);
       pszPara1 = null;
       if (pszPara2 != null)
-        Module1.LSFreeString(pszPara2);
+        NativeLayer.LSFreeString(pszPara2);
       pszPara2 = null;
     }
 

@@ -17,7 +17,7 @@ namespace APMRMgrx64
 
     public unsafe TUACXML(TLSOwner* pLSOwner)
     {
-      m_pLSOwner = Module1.LSAddRefOwner(pLSOwner);
+      m_pLSOwner = NativeLayer.LSAddRefOwner(pLSOwner);
       m_pLSErrHandler = pLSOwner->pLSErrHandler;
       m_XmlNodeTag = "Job";
       m_XmlNodeTextAtt = "Text";
@@ -38,7 +38,7 @@ namespace APMRMgrx64
       }
       catch (Exception ex)
       {
-        Module1.LSShowError(m_pLSErrHandler, strFile + ": " + ex.Message);
+        NativeLayer.LSShowError(m_pLSErrHandler, strFile + ": " + ex.Message);
         return false;
       }
     }
@@ -49,16 +49,16 @@ namespace APMRMgrx64
       {
         TUACJob pUACJob = (TUACJob)pNode.Tag;
         XmlElement pElement = pParent.OwnerDocument.CreateElement(m_XmlNodeTag);
-        pElement.SetAttribute(m_XmlNodeTextAtt, Module1.LSString(pUACJob.pName));
-        pElement.SetAttribute(m_XmlNodeTagAtt, Module1.LSString(pUACJob.pLinkFile));
+        pElement.SetAttribute(m_XmlNodeTextAtt, NativeLayer.LSString(pUACJob.pName));
+        pElement.SetAttribute(m_XmlNodeTagAtt, NativeLayer.LSString(pUACJob.pLinkFile));
         pElement.SetAttribute(m_XmlNodeIndexAtt, pNode.ImageIndex.ToString());
         foreach (FieldInfo pField in typeof(tag_TUACJob).GetFields())
         {
           if (pField.FieldType == typeof(bool) || pField.FieldType == typeof(uint))
             pElement.SetAttribute(pField.Name, pField.GetValue(pUACJob).ToString());
         }
-        pElement.SetAttribute("pszPara1", Module1.LSString(pUACJob.pszPara1));
-        pElement.SetAttribute("pszPara2", Module1.LSString(pUACJob.pszPara2));
+        pElement.SetAttribute("pszPara1", NativeLayer.LSString(pUACJob.pszPara1));
+        pElement.SetAttribute("pszPara2", NativeLayer.LSString(pUACJob.pszPara2));
         pParent.AppendChild(pElement);
         DoWriteJobs(pElement, pNode.Nodes);
       }
@@ -77,7 +77,7 @@ namespace APMRMgrx64
       }
       catch (Exception ex)
       {
-        Module1.LSShowError(m_pLSErrHandler, strFile + ": " + ex.Message);
+        NativeLayer.LSShowError(m_pLSErrHandler, strFile + ": " + ex.Message);
         return false;
       }
     }
@@ -89,17 +89,17 @@ namespace APMRMgrx64
         XmlElement pElement = pChild as XmlElement;
         if (pElement == null || pElement.Name != m_XmlNodeTag)
           continue;
-        TUACJob pUACJob = Module1.LSNewJob(pElement.GetAttribute(m_XmlNodeTextAtt), pElement.GetAttribute(m_XmlNodeTagAtt), false, Module1.JOBTYPE_OWN);
+        TUACJob pUACJob = NativeLayer.LSNewJob(pElement.GetAttribute(m_XmlNodeTextAtt), pElement.GetAttribute(m_XmlNodeTagAtt), false, NativeLayer.JOBTYPE_OWN);
         foreach (FieldInfo pField in typeof(tag_TUACJob).GetFields())
         {
           if (pElement.HasAttribute(pField.Name) && (pField.FieldType == typeof(bool) || pField.FieldType == typeof(uint)))
             pField.SetValue(pUACJob, Convert.ChangeType(pElement.GetAttribute(pField.Name), pField.FieldType));
         }
         if (pElement.GetAttribute("pszPara1").Length > 0)
-          pUACJob.pszPara1 = Module1.LSNewString(pElement.GetAttribute("pszPara1"), 0);
+          pUACJob.pszPara1 = NativeLayer.LSNewString(pElement.GetAttribute("pszPara1"), 0);
         if (pElement.GetAttribute("pszPara2").Length > 0)
-          pUACJob.pszPara2 = Module1.LSNewString(pElement.GetAttribute("pszPara2"), 0);
-        Module1.LSAddJob(pAPMManager, pUACJob, pParentJob);
+          pUACJob.pszPara2 = NativeLayer.LSNewString(pElement.GetAttribute("pszPara2"), 0);
+        NativeLayer.LSAddJob(pAPMManager, pUACJob, pParentJob);
         DoReadJobs(pElement, pAPMManager, pUACJob);
       }
     }
@@ -111,7 +111,7 @@ namespace APMRMgrx64
       m_XmlNodeTagAtt = null;
       m_XmlNodeIndexAtt = null;
       if (m_pLSOwner != null)
-        Module1.LSReleaseOwner(m_pLSOwner);
+        NativeLayer.LSReleaseOwner(m_pLSOwner);
       m_pLSOwner = null;
     }
 

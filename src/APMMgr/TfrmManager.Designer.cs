@@ -739,7 +739,7 @@ namespace APMMgr
                         pUACJob.pNode.ImageIndex = imageListJobs.Images.Count - 1;
                         pUACJob.pNode.SelectedImageIndex = pUACJob.pNode.ImageIndex;
                     }
-                    Module1.LSProcessMessages(0, 0, 0);
+                    NativeLayer.LSProcessMessages(0, 0, 0);
                     Application.DoEvents();
 
                     if (m_bUpdateThreadRun)
@@ -781,7 +781,7 @@ namespace APMMgr
             bool result = false;
 
             result = true;
-            result = Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_FACEBOOKLINK(m_pLSOwner), false);
+            result = NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_TXT_FACEBOOKLINK(m_pLSOwner), false);
             System.Threading.Thread.Sleep(100);
 
             return result;
@@ -792,7 +792,7 @@ namespace APMMgr
             bool result = false;
 
             result = true;
-            result = Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_TWITTERLINK(m_pLSOwner), false);
+            result = NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_TXT_TWITTERLINK(m_pLSOwner), false);
             System.Threading.Thread.Sleep(100);
 
             return result;
@@ -803,7 +803,7 @@ namespace APMMgr
             bool result = false;
 
             result = true;
-            result = Module1.LSShowAbout(m_pLSOwner, 0, Module1.XLS_GLOBAL_MANAGER(m_pLSOwner, true), false);
+            result = NativeLayer.LSShowAbout(m_pLSOwner, 0, NativeLayer.XLS_GLOBAL_MANAGER(m_pLSOwner, true), false);
 
             return result;
         }
@@ -813,7 +813,7 @@ namespace APMMgr
             bool result = false;
 
             result = true;
-            result = Module1.LSOpenLink(m_pLSOwner, Module1.XLS_PROGRAM_INFO_URL(m_pLSOwner, 0), true);
+            result = NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_PROGRAM_INFO_URL(m_pLSOwner, 0), true);
 
             return result;
         }
@@ -855,7 +855,7 @@ namespace APMMgr
 
             result = true;
 
-            result = Module1.LSSaveJobs(m_pAPMManager, tvJobs);
+            result = NativeLayer.LSSaveJobs(m_pAPMManager, tvJobs);
 
             return result;
         }
@@ -876,7 +876,7 @@ namespace APMMgr
                     pStr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(e.Label);
                     if (pStr != IntPtr.Zero)
                     {
-                        Module1.strcpy(pUACJob.pName, (sbyte*)(void*)pStr);
+                        NativeLayer.strcpy(pUACJob.pName, (sbyte*)(void*)pStr);
                         pUACJob.pMainItem.Text = e.Label;
                     }
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(pStr);
@@ -968,7 +968,7 @@ namespace APMMgr
             {
                 toolStripStart.Enabled = false;
                 pUACJob = (TUACJob)tvJobs.SelectedNode.Tag;
-                Module1.LSStartJob(m_pAPMManager, pUACJob);
+                NativeLayer.LSStartJob(m_pAPMManager, pUACJob);
                 OnTVJobsSelect();
             }
         }
@@ -996,7 +996,7 @@ namespace APMMgr
         {
             IntPtr pExeName;
             pExeName = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(textExecute.Text);
-            Module1.LSStartJob(m_pAPMManager, (sbyte*)(void*)pExeName);
+            NativeLayer.LSStartJob(m_pAPMManager, (sbyte*)(void*)pExeName);
             if (pExeName != IntPtr.Zero)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(pExeName);
@@ -1148,7 +1148,7 @@ namespace APMMgr
         }
         unsafe private void tbbtnSupport_Click(object sender, EventArgs e)
         {
-            Module1.LSOpenLink(m_pLSOwner, Module1.XLS_MAIL_Support(m_pLSOwner, 0), false);
+            NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_MAIL_Support(m_pLSOwner, 0), false);
         }
         private void toolStripButtonClose2_Click(object sender, EventArgs e)
         {
@@ -1161,9 +1161,9 @@ namespace APMMgr
         private void tmrOnNotify_Tick(object sender, EventArgs e)
         {
             tmrOnNotify.Enabled = false;
-            if (Module1.g_bDoShowNormal)
+            if (NativeLayer.g_bDoShowNormal)
             {
-                Module1.g_bDoShowNormal = false;
+                NativeLayer.g_bDoShowNormal = false;
                 DoShowNormal();
             }
             tmrOnNotify.Enabled = true;
@@ -1171,16 +1171,16 @@ namespace APMMgr
         private void tmrCheckModify_Tick(object sender, EventArgs e)
         {
             tmrCheckModify.Enabled = false;
-            if (Module1.g_bUpdateStartMenu)
+            if (NativeLayer.g_bUpdateStartMenu)
             {
                 OnUpdate();
-                Module1.g_bUpdateStartMenu = false;
+                NativeLayer.g_bUpdateStartMenu = false;
             }
             tmrCheckModify.Enabled = true;
         }
         unsafe private void btnNews_Click(object sender, EventArgs e)
         {
-            Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_NEWSLETTERLINK(m_pLSOwner), false);
+            NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_TXT_NEWSLETTERLINK(m_pLSOwner), false);
             System.Threading.Thread.Sleep(100);
         }
         private void toolStrip_MouseDown(object sender, MouseEventArgs e)

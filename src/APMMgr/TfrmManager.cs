@@ -43,11 +43,11 @@ namespace APMMgr
         {
             foreach (TreeNode pNode in tvJobs.Nodes)
             {
-                Module1.LSFreeJob(pNode);
+                NativeLayer.LSFreeJob(pNode);
             }
             tvJobs.Nodes.Clear();
             contextMenuStripType.Items.Clear();
-            TreeNode[] pRootNodes = Module1.LSLoadJobs(m_pAPMManager, tvJobs, contextMenuStripType);
+            TreeNode[] pRootNodes = NativeLayer.LSLoadJobs(m_pAPMManager, tvJobs, contextMenuStripType);
             m_pOwnNode = pRootNodes[0];
             m_pStartNode = pRootNodes[1];
             m_pAdminStartNode = pRootNodes[2];
@@ -79,7 +79,7 @@ namespace APMMgr
             TreeNode[] pNodes = tvJobs.Nodes.Find(strName, true);
             if (pNodes.Length > 0)
             {
-                Module1.LSStartJob(m_pAPMManager, (TUACJob)pNodes[0].Tag);
+                NativeLayer.LSStartJob(m_pAPMManager, (TUACJob)pNodes[0].Tag);
             }
         }
 
@@ -87,7 +87,7 @@ namespace APMMgr
         {
             TUACJob pUACJob = tvJobs.SelectedNode != null ? (TUACJob)tvJobs.SelectedNode.Tag : null;
             bool bRun = pUACJob != null && !pUACJob.bDir;
-            bool bOwn = pUACJob != null && pUACJob.dwJobType != Module1.JOBTYPE_READONLY && tvJobs.SelectedNode != m_pOwnNode;
+            bool bOwn = pUACJob != null && pUACJob.dwJobType != NativeLayer.JOBTYPE_READONLY && tvJobs.SelectedNode != m_pOwnNode;
             toolStripStart.Enabled = bRun;
             toolStripButtonDesktopLink.Enabled = bRun;
             toolStripButtonDesktopLinkUAC.Enabled = bRun;
@@ -103,7 +103,7 @@ namespace APMMgr
 
         unsafe public TreeNode SetFindRecursive(TreeNode treeNode, sbyte* pText, bool* pbExist)
         {
-            if (treeNode.Text.IndexOf(Module1.LSString(pText), StringComparison.CurrentCultureIgnoreCase) >= 0)
+            if (treeNode.Text.IndexOf(NativeLayer.LSString(pText), StringComparison.CurrentCultureIgnoreCase) >= 0)
             {
                 *pbExist = true;
                 return treeNode;
@@ -138,9 +138,9 @@ namespace APMMgr
 
         unsafe private void DoAddFiles(string[] pFiles)
         {
-            TLSStringList* pLSFiles = Module1.LSCreateStringList(pFiles);
+            TLSStringList* pLSFiles = NativeLayer.LSCreateStringList(pFiles);
             OnDropFiles(pLSFiles);
-            Module1.LSFreeStringList(pLSFiles);
+            NativeLayer.LSFreeStringList(pLSFiles);
         }
 
         private void toolStripButtonAddLink_Click(object sender, EventArgs e)
@@ -170,14 +170,14 @@ namespace APMMgr
             {
                 return false;
             }
-            if (pParentJob == null || !pParentJob.bDir || pParentJob.dwJobType == Module1.JOBTYPE_READONLY)
+            if (pParentJob == null || !pParentJob.bDir || pParentJob.dwJobType == NativeLayer.JOBTYPE_READONLY)
             {
                 pParentJob = (TUACJob)m_pOwnNode.Tag;
             }
             for (int i = 0; i < pLSFiles->iCount; i++)
             {
-                string strFile = Module1.LSString(pLSFiles->ppStrings[i]);
-                Module1.LSAddJob(m_pAPMManager, Module1.LSNewJob(Path.GetFileNameWithoutExtension(strFile), strFile, false, Module1.JOBTYPE_OWN), pParentJob);
+                string strFile = NativeLayer.LSString(pLSFiles->ppStrings[i]);
+                NativeLayer.LSAddJob(m_pAPMManager, NativeLayer.LSNewJob(Path.GetFileNameWithoutExtension(strFile), strFile, false, NativeLayer.JOBTYPE_OWN), pParentJob);
             }
             pParentJob.pNode.Expand();
             DoCopyImage2ImageList(contextMenuStripType);
@@ -188,11 +188,11 @@ namespace APMMgr
         {
             TreeNode pNode = tvJobs.SelectedNode;
             TUACJob pUACJob = pNode != null ? (TUACJob)pNode.Tag : null;
-            if (pUACJob != null && pUACJob.dwJobType != Module1.JOBTYPE_READONLY && pNode != m_pOwnNode)
+            if (pUACJob != null && pUACJob.dwJobType != NativeLayer.JOBTYPE_READONLY && pNode != m_pOwnNode)
             {
                 pUACJob.pMainItem.Owner.Items.Remove(pUACJob.pMainItem);
                 pNode.Remove();
-                Module1.LSFreeJob(pNode);
+                NativeLayer.LSFreeJob(pNode);
                 OnSaveJobs();
                 OnTVJobsSelect();
             }
@@ -205,7 +205,7 @@ namespace APMMgr
                 && (Math.Abs(e.X - m_xDown) > SystemInformation.DragSize.Width || Math.Abs(e.Y - m_yDown) > SystemInformation.DragSize.Height))
             {
                 m_bMouseDown = false;
-                DoDragDrop(new DataObject(DataFormats.FileDrop, new string[] { Module1.LSString(pUACJob.pLinkFile) }), DragDropEffects.Copy);
+                DoDragDrop(new DataObject(DataFormats.FileDrop, new string[] { NativeLayer.LSString(pUACJob.pLinkFile) }), DragDropEffects.Copy);
             }
         }
 
@@ -216,7 +216,7 @@ namespace APMMgr
             {
                 return false;
             }
-            string strName = Module1.LSString(pUACJob.pName);
+            string strName = NativeLayer.LSString(pUACJob.pName);
             string strLinkFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), strName + ".lnk");
             IWshShortcut pShortcut = (IWshShortcut)new WshShell().CreateShortcut(strLinkFile);
             if (bUAC)
@@ -226,8 +226,8 @@ namespace APMMgr
             }
             else
             {
-                pShortcut.TargetPath = Module1.LSString(pUACJob.pLinkFile);
-                pShortcut.Arguments = Module1.LSString(pUACJob.pszPara1);
+                pShortcut.TargetPath = NativeLayer.LSString(pUACJob.pLinkFile);
+                pShortcut.Arguments = NativeLayer.LSString(pUACJob.pszPara1);
             }
             pShortcut.WorkingDirectory = Path.GetDirectoryName(pShortcut.TargetPath);
             pShortcut.Save();
@@ -248,7 +248,7 @@ namespace APMMgr
             }
             catch (Exception ex)
             {
-                Module1.LSShowError(m_pLSErrHandler, ex.Message);
+                NativeLayer.LSShowError(m_pLSErrHandler, ex.Message);
                 return false;
             }
             m_bShutdownApp = true;
@@ -283,7 +283,7 @@ namespace APMMgr
                 }
                 catch (Exception ex)
                 {
-                    Module1.LSShowError(m_pLSErrHandler, ex.Message);
+                    NativeLayer.LSShowError(m_pLSErrHandler, ex.Message);
                 }
                 OnTVJobsSelect();
                 return pService.Status == ServiceControllerStatus.Running;
@@ -314,7 +314,7 @@ namespace APMMgr
         {
             if (m_bLeftPressed)
             {
-                Module1.g_bDoShowNormal = true;
+                NativeLayer.g_bDoShowNormal = true;
             }
         }
 
@@ -339,11 +339,11 @@ namespace APMMgr
             components.Dispose();
             foreach (TreeNode pNode in tvJobs.Nodes)
             {
-                Module1.LSFreeJob(pNode);
+                NativeLayer.LSFreeJob(pNode);
             }
-            Module1.delete(m_pAPMManager, (ulong)sizeof(TAPMManager));
+            NativeLayer.delete(m_pAPMManager, (ulong)sizeof(TAPMManager));
             m_pAPMManager = null;
-            Module1.LSReleaseOwner(m_pLSOwner);
+            NativeLayer.LSReleaseOwner(m_pLSOwner);
             m_pLSOwner = null;
         }
 
@@ -375,22 +375,22 @@ namespace APMMgr
 
         unsafe public bool OnHomepage()
         {
-            return Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_HOMEPAGELINK(m_pLSOwner), false);
+            return NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_TXT_HOMEPAGELINK(m_pLSOwner), false);
         }
 
         unsafe private void tbbtnDSGVO_Click(object sender, EventArgs e)
         {
-            Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_DSGVOLINK(m_pLSOwner), false);
+            NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_TXT_DSGVOLINK(m_pLSOwner), false);
         }
 
         unsafe private void tbbtnChkUpdate_Click(object sender, EventArgs e)
         {
-            Module1.LSOpenLink(m_pLSOwner, Module1.XLS_TXT_UPDATELINK(m_pLSOwner), false);
+            NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_TXT_UPDATELINK(m_pLSOwner), false);
         }
 
         unsafe public bool OnReg()
         {
-            string strTitle = Module1.LSString(Module1.XLS_GLOBAL_MANAGER(m_pLSOwner, true));
+            string strTitle = NativeLayer.LSString(NativeLayer.XLS_GLOBAL_MANAGER(m_pLSOwner, true));
             using (Form pRegForm = new Form())
             {
                 TextBox pKeyBox = new TextBox() { Dock = DockStyle.Top };

@@ -22,7 +22,7 @@ namespace APMRMgrx64.Tests
         TUACJob pUACJob = (TUACJob)pManager.Node("dropped").Tag;
         Assert.Same(pToolsNode, pUACJob.pNode.Parent);
         Assert.Same(((TUACJob)pToolsNode.Tag).pMainItem, pUACJob.pMainItem.OwnerItem);
-        Assert.Equal(strDrop, Module1.LSString(pUACJob.pLinkFile));
+        Assert.Equal(strDrop, NativeLayer.LSString(pUACJob.pLinkFile));
         Assert.Contains(strDrop, File.ReadAllText(TestManager.JobsFile));
         pManager.Select("Start menu");
         TestManager.Dialogs(() => pManager.Click("toolStripButtonAddLink"), pDialog =>
@@ -67,7 +67,7 @@ namespace APMRMgrx64.Tests
         TreeNode pNode = pManager.Select("Job B");
         pManager.Call("tvJobs_AfterLabelEdit", pManager.Get<TreeView>("tvJobs"), new NodeLabelEditEventArgs(pNode, "Backup"));
         TUACJob pUACJob = (TUACJob)pNode.Tag;
-        Assert.Equal("Backup", Module1.LSString(pUACJob.pName));
+        Assert.Equal("Backup", NativeLayer.LSString(pUACJob.pName));
         Assert.Equal("Backup", pUACJob.pMainItem.Text);
         Assert.Contains("\"Backup\"", File.ReadAllText(TestManager.JobsFile));
       }
@@ -84,7 +84,7 @@ namespace APMRMgrx64.Tests
         Process.Start("xdotool", string.Format("mousemove {0} {1} click 1 sleep 0.8 mousedown 1 sleep 0.2 mousemove {0} {2} sleep 0.2 mousemove {0} {3} sleep 0.2 mousemove {0} {4} sleep 0.3 mouseup 1",
           pFrom.X + 5, pFrom.Y + pFrom.Height / 2, pFrom.Y, pTo.Y + pTo.Height, pTo.Y + pTo.Height / 2));
         Assert.True(TestManager.Pump(() => pManager.Node("Tools").Nodes.Count == 3));
-        Assert.Equal(Path.Combine(TestManager.Home, "c.sh"), Module1.LSString(((TUACJob)pManager.Node("Tools").LastNode.Tag).pLinkFile));
+        Assert.Equal(Path.Combine(TestManager.Home, "c.sh"), NativeLayer.LSString(((TUACJob)pManager.Node("Tools").LastNode.Tag).pLinkFile));
       }
     }
 

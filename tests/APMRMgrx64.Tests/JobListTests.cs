@@ -12,7 +12,7 @@ namespace APMRMgrx64.Tests
       TreeNode pOwnNode = pManager.Form.m_pOwnNode;
       ToolStripMenuItem pOwnItem = ((TUACJob)pOwnNode.Tag).pMainItem;
       Assert.Equal(pOwnNode.Nodes.Cast<TreeNode>().Select(n => n.Text), pOwnItem.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
-      return string.Join(",", TestManager.Jobs(pOwnNode).Select(j => Module1.LSString(j.pName) + (j.bDir ? "/" : "") + j.pNode.Level));
+      return string.Join(",", TestManager.Jobs(pOwnNode).Select(j => NativeLayer.LSString(j.pName) + (j.bDir ? "/" : "") + j.pNode.Level));
     }
 
     [Fact]
@@ -31,8 +31,8 @@ namespace APMRMgrx64.Tests
         }
         pManager.Call("tvJobs_KeyDown", pManager.Get<TreeView>("tvJobs"), new KeyEventArgs(Keys.F5));
         Assert.Equal("Tools/1,Job A2,Job B2,Job C1", Shape(pManager));
-        Module1.g_bUpdateStartMenu = true;
-        Assert.True(TestManager.Pump(() => !Module1.g_bUpdateStartMenu));
+        NativeLayer.g_bUpdateStartMenu = true;
+        Assert.True(TestManager.Pump(() => !NativeLayer.g_bUpdateStartMenu));
         Assert.Equal("Tools/1,Job A2,Job B2,Job C1", Shape(pManager));
         pManager.Form.Close();
         strSaved = File.ReadAllText(TestManager.JobsFile);
@@ -42,9 +42,9 @@ namespace APMRMgrx64.Tests
       {
         Assert.Equal("Tools/1,Job A2,Job B2,Job C1", Shape(pManager));
         TUACJob pJobA = (TUACJob)pManager.Node("Job A").Tag, pJobC = (TUACJob)pManager.Node("Job C").Tag;
-        Assert.Equal("one two", Module1.LSString(pJobA.pszPara1));
+        Assert.Equal("one two", NativeLayer.LSString(pJobA.pszPara1));
         Assert.Equal(7u, pJobC.dwPara1);
-        Assert.Equal(Module1.JOBTYPE_OWN, pJobC.dwJobType);
+        Assert.Equal(NativeLayer.JOBTYPE_OWN, pJobC.dwJobType);
       }
     }
 
@@ -74,16 +74,16 @@ namespace APMRMgrx64.Tests
       using (TestManager pManager = new TestManager())
       {
         TUACJob pStartJob = (TUACJob)pManager.Form.m_pStartNode.Tag;
-        Module1.LSLoadFolderJobs(pManager.Form.m_pAPMManager, strFolder, pStartJob);
-        Assert.Equal(new[] { "Accessories", "Editor", "Console" }, TestManager.Jobs(pManager.Form.m_pStartNode).Select(j => Module1.LSString(j.pName)));
-        Assert.All(TestManager.Jobs(pManager.Form.m_pStartNode), j => Assert.Equal(Module1.JOBTYPE_READONLY, j.dwJobType));
-        Assert.Equal(Path.Combine(strFolder, "Console.lnk"), Module1.LSString(((TUACJob)pManager.Node("Console").Tag).pLinkFile));
+        NativeLayer.LSLoadFolderJobs(pManager.Form.m_pAPMManager, strFolder, pStartJob);
+        Assert.Equal(new[] { "Accessories", "Editor", "Console" }, TestManager.Jobs(pManager.Form.m_pStartNode).Select(j => NativeLayer.LSString(j.pName)));
+        Assert.All(TestManager.Jobs(pManager.Form.m_pStartNode), j => Assert.Equal(NativeLayer.JOBTYPE_READONLY, j.dwJobType));
+        Assert.Equal(Path.Combine(strFolder, "Console.lnk"), NativeLayer.LSString(((TUACJob)pManager.Node("Console").Tag).pLinkFile));
         Assert.Equal(2, pStartJob.pMainItem.DropDownItems.Count);
-        Module1.g_bUpdateStartMenu = false;
+        NativeLayer.g_bUpdateStartMenu = false;
         pManager.Get<Timer>("tmrCheckModify").Stop();
         File.WriteAllText(Path.Combine(strFolder, "New.lnk"), "");
-        Assert.True(TestManager.Pump(() => Module1.g_bUpdateStartMenu));
-        Module1.g_bUpdateStartMenu = false;
+        Assert.True(TestManager.Pump(() => NativeLayer.g_bUpdateStartMenu));
+        NativeLayer.g_bUpdateStartMenu = false;
       }
     }
   }

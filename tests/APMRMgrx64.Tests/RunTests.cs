@@ -25,7 +25,7 @@ namespace APMRMgrx64.Tests
         Assert.Equal("", TestManager.Output("c"));
         ((TUACJob)pManager.Node("Job B").Tag).pMainItem.PerformClick();
         Assert.Equal("", TestManager.Output("b"));
-        Assert.False(Module1.LSStartJob(pManager.Form.m_pAPMManager, (TUACJob)pManager.Select("Tools").Tag));
+        Assert.False(NativeLayer.LSStartJob(pManager.Form.m_pAPMManager, (TUACJob)pManager.Select("Tools").Tag));
         Assert.Equal(0u, pManager.Errors);
       }
     }
@@ -50,9 +50,9 @@ namespace APMRMgrx64.Tests
     {
       using (TestManager pManager = new TestManager())
       {
-        TUACJob pUACJob = Module1.LSNewJob("Gone", Path.Combine(TestManager.Home, "gone.sh"), false, Module1.JOBTYPE_OWN);
+        TUACJob pUACJob = NativeLayer.LSNewJob("Gone", Path.Combine(TestManager.Home, "gone.sh"), false, NativeLayer.JOBTYPE_OWN);
         bool bStarted = true;
-        var pDialogs = TestManager.Dialogs(() => bStarted = Module1.LSStartJob(pManager.Form.m_pAPMManager, pUACJob));
+        var pDialogs = TestManager.Dialogs(() => bStarted = NativeLayer.LSStartJob(pManager.Form.m_pAPMManager, pUACJob));
         Assert.False(bStarted);
         Assert.Contains("gone.sh", Assert.Single(pDialogs));
         Assert.Equal(1u, pManager.Errors);

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 namespace APMRMgrx64
 {
   // The native layer of the program: memory, texts, links, starting jobs, loading and saving them.
-  public static class Module1
+  public static class NativeLayer
   {
     public const int MAX_PATH = 260;
     public const uint JOBTYPE_OWN = 0;
