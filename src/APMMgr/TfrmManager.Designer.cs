@@ -665,10 +665,7 @@ namespace APMMgr
         }
         unsafe public int filterExpression([In] _EXCEPTION_POINTERS* ep)
         {
-            int result = 0;
-            result = -1;
-
-            return result;
+            return -1;
         }
         [HandleProcessCorruptedStateExceptions]
         [return: MarshalAs(UnmanagedType.I1)]
@@ -778,10 +775,7 @@ namespace APMMgr
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe public bool OnFacebook()
         {
-            bool result = false;
-
-            result = true;
-            result = NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_TXT_FACEBOOKLINK(m_pLSOwner), false);
+            bool result = NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_TXT_FACEBOOKLINK(m_pLSOwner), false);
             System.Threading.Thread.Sleep(100);
 
             return result;
@@ -789,10 +783,7 @@ namespace APMMgr
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe public bool OnTwitter()
         {
-            bool result = false;
-
-            result = true;
-            result = NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_TXT_TWITTERLINK(m_pLSOwner), false);
+            bool result = NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_TXT_TWITTERLINK(m_pLSOwner), false);
             System.Threading.Thread.Sleep(100);
 
             return result;
@@ -800,30 +791,18 @@ namespace APMMgr
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe public bool OnAbout()
         {
-            bool result = false;
-
-            result = true;
-            result = NativeLayer.LSShowAbout(m_pLSOwner, 0, NativeLayer.XLS_GLOBAL_MANAGER(m_pLSOwner, true), false);
-
-            return result;
+            return NativeLayer.LSShowAbout(m_pLSOwner, 0, NativeLayer.XLS_GLOBAL_MANAGER(m_pLSOwner, true), false);
         }
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe public bool OnHelp()
         {
-            bool result = false;
-
-            result = true;
-            result = NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_PROGRAM_INFO_URL(m_pLSOwner, 0), true);
-
-            return result;
+            return NativeLayer.LSOpenLink(m_pLSOwner, NativeLayer.XLS_PROGRAM_INFO_URL(m_pLSOwner, 0), true);
         }
         [return: MarshalAs(UnmanagedType.I1)]
         public bool OnUpdate()
         {
-            bool result = false;
-
             m_bSaveForUpdate = true;
-            result = DoLSUpdate();
+            bool result = DoLSUpdate();
             m_bSaveForUpdate = false;
 
             return result;
@@ -831,33 +810,17 @@ namespace APMMgr
         [return: MarshalAs(UnmanagedType.I1)]
         public bool OnServiceStart()
         {
-            bool result = false;
-
-            result = true;
-            result = OnServiceStartStop();
-
-            return result;
+            return OnServiceStartStop();
         }
         [return: MarshalAs(UnmanagedType.I1)]
         public bool OnServiceStop()
         {
-            bool result = false;
-
-            result = true;
-            result = OnServiceStartStop();
-
-            return result;
+            return OnServiceStartStop();
         }
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe public bool OnSaveJobs()
         {
-            bool result = false;
-
-            result = true;
-
-            result = NativeLayer.LSSaveJobs(m_pAPMManager, tvJobs);
-
-            return result;
+            return NativeLayer.LSSaveJobs(m_pAPMManager, tvJobs);
         }
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe public bool OnRenameJob(NodeLabelEditEventArgs e)
@@ -900,13 +863,7 @@ namespace APMMgr
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe public bool OnDropFiles(TLSStringList* pLSDropFiles)
         {
-            bool result = false;
-
-            result = true;
-
-            result = OnAddLinkTo(pLSDropFiles, tvJobs.SelectedNode);
-
-            return result;
+            return OnAddLinkTo(pLSDropFiles, tvJobs.SelectedNode);
         }
 
         private void tmrStartUp_Tick(object sender, System.EventArgs e)
@@ -1013,11 +970,7 @@ namespace APMMgr
             e.Effect = DragDropEffects.None;
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
-                Point pt = new Point(e.X, e.Y);
-                Point p3 = pt;
-
-                p3 = treeView.PointToClient(p3);
-                pNode = treeView.GetNodeAt(p3);
+                pNode = treeView.GetNodeAt(treeView.PointToClient(new Point(e.X, e.Y)));
                 TUACJob pUACJob = null;
                 if (pNode != null)
                 {
@@ -1187,8 +1140,7 @@ namespace APMMgr
         {
             if (e != null && e.Button == MouseButtons.Left)
             {
-                Point locpoint = e.Location;
-                m_LocPoint = locpoint;
+                m_LocPoint = e.Location;
                 m_bLocPointValid = true;
             }
         }
@@ -1196,10 +1148,8 @@ namespace APMMgr
         {
             if (m_bLocPointValid && e != null && e.Button == MouseButtons.Left)
             {
-                Point mousePos = e.Location;
-                this.Left += (int)(mousePos.X - m_LocPoint.X);
-                mousePos = e.Location;
-                this.Top += (int)(mousePos.Y - m_LocPoint.Y);
+                this.Left += e.X - m_LocPoint.X;
+                this.Top += e.Y - m_LocPoint.Y;
             }
         }
         private void btnMinimize_Click(object sender, EventArgs e)
