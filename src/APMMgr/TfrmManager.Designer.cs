@@ -702,7 +702,7 @@ namespace APMMgr
             result = null;
 
             nodes = treeView.Nodes;
-            nodeEnumerator = ((IEnumerable)nodes).GetEnumerator();
+            nodeEnumerator = nodes.GetEnumerator();
             while (nodeEnumerator.MoveNext())
             {
                 currentNode = (TreeNode)nodeEnumerator.Current;
@@ -741,7 +741,7 @@ namespace APMMgr
 
                     if (m_bUpdateThreadRun)
                     {
-                        itemEnumerator = ((IEnumerable)treeNode.DropDownItems).GetEnumerator();
+                        itemEnumerator = treeNode.DropDownItems.GetEnumerator();
                         while (itemEnumerator != null && itemEnumerator.MoveNext())
                         {
                             subItem = (ToolStripMenuItem)itemEnumerator.Current;
@@ -765,7 +765,7 @@ namespace APMMgr
             menuItem = null;
 
             nodes = MenuStrip.Items;
-            itemEnumerator = ((IEnumerable)nodes).GetEnumerator();
+            itemEnumerator = nodes.GetEnumerator();
             while (m_bUpdateThreadRun && itemEnumerator != null && itemEnumerator.MoveNext())
             {
                 menuItem = (ToolStripMenuItem)itemEnumerator.Current;
@@ -839,7 +839,7 @@ namespace APMMgr
                     pStr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(e.Label);
                     if (pStr != IntPtr.Zero)
                     {
-                        NativeLayer.strcpy(pUACJob.pName, (sbyte*)(void*)pStr);
+                        NativeLayer.strcpy(pUACJob.pName, (sbyte*)pStr);
                         pUACJob.pMainItem.Text = e.Label;
                     }
                     System.Runtime.InteropServices.Marshal.FreeHGlobal(pStr);
@@ -953,7 +953,7 @@ namespace APMMgr
         {
             IntPtr pExeName;
             pExeName = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(textExecute.Text);
-            NativeLayer.LSStartJob(m_pAPMManager, (sbyte*)(void*)pExeName);
+            NativeLayer.LSStartJob(m_pAPMManager, (sbyte*)pExeName);
             if (pExeName != IntPtr.Zero)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(pExeName);

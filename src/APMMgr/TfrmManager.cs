@@ -125,7 +125,7 @@ namespace APMMgr
             if (textExecute.Text.Length > 0)
             {
                 IntPtr pText = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(textExecute.Text);
-                TreeNode pNode = CallFindRecursive(tvJobs, (sbyte*)(void*)pText, &bExist);
+                TreeNode pNode = CallFindRecursive(tvJobs, (sbyte*)pText, &bExist);
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(pText);
                 if (bExist)
                 {
