@@ -975,7 +975,7 @@ namespace APMMgr
                 if (pNode != null)
                 {
                     pUACJob = (TUACJob)pNode.Tag;
-                    if (pUACJob != null && pUACJob.dwJobType != 3)
+                    if (pUACJob != null && pUACJob.dwJobType != NativeLayer.JOBTYPE_READONLY)
                     {
                         e.Effect = DragDropEffects.Copy;
                         treeView.SelectedNode = pNode;
@@ -1069,19 +1069,19 @@ namespace APMMgr
         }
         private void tvJobs_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 13)
+            if (e.KeyCode == Keys.Return)
             {
                 this.tvJobs_DoubleClick(sender, null);
                 e.Handled = true;
             }
             else
-                if (e.KeyValue == 27)
+                if (e.KeyCode == Keys.Escape)
                 {
                     this.OnCloseApp();
                     e.Handled = true;
                 }
                 else
-                    if (e.KeyValue == 46)
+                    if (e.KeyCode == Keys.Delete)
                     {
                         if (this.toolStripButtonRmvLink.Enabled)
                         {
@@ -1090,7 +1090,7 @@ namespace APMMgr
                         e.Handled = true;
                     }
                     else
-                        if (e.KeyValue == 116)
+                        if (e.KeyCode == Keys.F5)
                         {
                             if (this.tbbtnRunAsAdmin.Enabled)
                             {
