@@ -717,7 +717,7 @@ namespace APMMgr
             return result;
         }
 
-        unsafe public void SetRecursive(ToolStripMenuItem treeNode)
+        unsafe public void SetRecursive(ToolStripMenuItem menuItem)
         {
             // Then get the Node from all its Sub-Items 
 
@@ -727,12 +727,12 @@ namespace APMMgr
             ToolStripMenuItem subItem;
 
             {
-                if (treeNode != null)
+                if (menuItem != null)
                 {
-                    pUACJob = (TUACJob)treeNode.Tag;
+                    pUACJob = (TUACJob)menuItem.Tag;
                     if (pUACJob != null && (!pUACJob.bDir && pUACJob.pNode != null))
                     {
-                        imageListJobs.Images.Add(treeNode.Image);
+                        imageListJobs.Images.Add(menuItem.Image);
                         pUACJob.pNode.ImageIndex = imageListJobs.Images.Count - 1;
                         pUACJob.pNode.SelectedImageIndex = pUACJob.pNode.ImageIndex;
                     }
@@ -741,7 +741,7 @@ namespace APMMgr
 
                     if (m_bUpdateThreadRun)
                     {
-                        itemEnumerator = treeNode.DropDownItems.GetEnumerator();
+                        itemEnumerator = menuItem.DropDownItems.GetEnumerator();
                         while (itemEnumerator != null && itemEnumerator.MoveNext())
                         {
                             subItem = (ToolStripMenuItem)itemEnumerator.Current;
@@ -760,12 +760,12 @@ namespace APMMgr
             IEnumerator itemEnumerator;
             ToolStripMenuItem menuItem;
 
-            ToolStripItemCollection nodes = null;
+            ToolStripItemCollection items = null;
             itemEnumerator = null;
             menuItem = null;
 
-            nodes = MenuStrip.Items;
-            itemEnumerator = nodes.GetEnumerator();
+            items = MenuStrip.Items;
+            itemEnumerator = items.GetEnumerator();
             while (m_bUpdateThreadRun && itemEnumerator != null && itemEnumerator.MoveNext())
             {
                 menuItem = (ToolStripMenuItem)itemEnumerator.Current;
@@ -1193,9 +1193,9 @@ namespace APMMgr
         }
         #region .NET Disposed
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.I1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 
                 try
